@@ -347,4 +347,83 @@ namespace nfse_tinusws_consultarLote
 		[System.Xml.Serialization.XmlArrayItemAttribute("MensagemRetorno")]
 		public tcMensagemRetorno[] ListaMensagemRetorno;
 	}
+	
+	[
+	System.CodeDom.Compiler.GeneratedCodeAttribute("SharpDevelop", "4.4.2.9749-39bf891c"),
+	System.Diagnostics.DebuggerStepThroughAttribute(),
+	System.ComponentModel.DesignerCategoryAttribute("code"),
+	System.Web.Services.WebServiceBindingAttribute(Name="ConsultarLoteRpsSoap", Namespace="http://www.tinus.com.br")
+	]
+	public class ConsultarLoteRps : System.Web.Services.Protocols.SoapHttpClientProtocol {
+	}
+	
+	[System.SerializableAttribute()]
+	[System.Diagnostics.DebuggerStepThroughAttribute()]
+	[System.CodeDom.Compiler.GeneratedCodeAttribute("SharpDevelop", "4.4.2.9749-39bf891c")]
+	[System.ComponentModel.DesignerCategoryAttribute("code")]
+	[System.Xml.Serialization.XmlTypeAttribute(Namespace="http://www.tinus.com.br")]
+	public class ConsultarLoteRpsEnvio {
+		
+		public tcIdentificacaoPrestador Prestador;
+		
+		public string Protocolo;
+	}
+	
+	[System.SerializableAttribute()]
+	[System.Diagnostics.DebuggerStepThroughAttribute()]
+	[System.CodeDom.Compiler.GeneratedCodeAttribute("SharpDevelop", "4.4.2.9749-39bf891c")]
+	[System.ComponentModel.DesignerCategoryAttribute("code")]
+	[System.Xml.Serialization.XmlTypeAttribute(Namespace="http://www.tinus.com.br")]
+	public class tcIdentificacaoPrestador {
+		
+		public string Cnpj;
+		
+		public string InscricaoMunicipal;
+	}
+	
+	[System.SerializableAttribute()]
+	[System.Diagnostics.DebuggerStepThroughAttribute()]
+	[System.CodeDom.Compiler.GeneratedCodeAttribute("SharpDevelop", "4.4.2.9749-39bf891c")]
+	[System.ComponentModel.DesignerCategoryAttribute("code")]
+	[System.Xml.Serialization.XmlTypeAttribute(Namespace="http://www.tinus.com.br")]
+	public class tcMensagemRetorno {
+		
+		public string Codigo;
+		
+		public string Mensagem;
+		
+		public string Correcao;
+	}
+	
+	[System.SerializableAttribute()]
+	[System.Diagnostics.DebuggerStepThroughAttribute()]
+	[System.CodeDom.Compiler.GeneratedCodeAttribute("SharpDevelop", "4.4.2.9749-39bf891c")]
+	[System.ComponentModel.DesignerCategoryAttribute("code")]
+	[System.Xml.Serialization.XmlTypeAttribute(Namespace="http://www.w3.org/2000/09/xmldsig#")]
+	public class SignatureType {
+	}
+	
+	[System.SerializableAttribute()]
+	[System.Diagnostics.DebuggerStepThroughAttribute()]
+	[System.CodeDom.Compiler.GeneratedCodeAttribute("SharpDevelop", "4.4.2.9749-39bf891c")]
+	[System.ComponentModel.DesignerCategoryAttribute("code")]
+	[System.Xml.Serialization.XmlTypeAttribute(Namespace="http://www.tinus.com.br")]
+	public class tcDadosConstrucaoCivil {
+	}
+	
+	[System.SerializableAttribute()]
+	[System.Diagnostics.DebuggerStepThroughAttribute()]
+	[System.CodeDom.Compiler.GeneratedCodeAttribute("SharpDevelop", "4.4.2.9749-39bf891c")]
+	[System.ComponentModel.DesignerCategoryAttribute("code")]
+	[System.Xml.Serialization.XmlTypeAttribute(Namespace="http://www.tinus.com.br")]
+	public class tcCancelamentoNfse {
+	}
+	
+	[System.SerializableAttribute()]
+	[System.Diagnostics.DebuggerStepThroughAttribute()]
+	[System.CodeDom.Compiler.GeneratedCodeAttribute("SharpDevelop", "4.4.2.9749-39bf891c")]
+	[System.ComponentModel.DesignerCategoryAttribute("code")]
+	[System.Xml.Serialization.XmlTypeAttribute(Namespace="http://www.tinus.com.br")]
+	public class tcSubstituicaoNfse {
+	}
 }

@@ -243,4 +243,231 @@ namespace nfse_tinusws_recepcionar {
 		[System.Xml.Serialization.XmlAnyElementAttribute(Order=4)]
 		public System.Xml.XmlElement[] Any1;
 	}
+	
+	[System.SerializableAttribute()]
+	[System.Diagnostics.DebuggerStepThroughAttribute()]
+	[System.CodeDom.Compiler.GeneratedCodeAttribute("SharpDevelop", "4.4.2.9749-39bf891c")]
+	[System.ComponentModel.DesignerCategoryAttribute("code")]
+	[System.Xml.Serialization.XmlTypeAttribute(Namespace="http://www.tinus.com.br")]
+	public class tcDadosServico {
+		
+		public tcValores Valores;
+		
+		public string ItemListaServico;
+		
+		public string CodigoCnae;
+		
+		[System.Xml.Serialization.XmlIgnoreAttribute()]
+		public bool CodigoCnaeSpecified;
+		
+		public string CodigoTributacaoMunicipio;
+		
+		public string Discriminacao;
+		
+		public int CodigoMunicipio;
+	}
+	
+	[System.SerializableAttribute()]
+	[System.Diagnostics.DebuggerStepThroughAttribute()]
+	[System.CodeDom.Compiler.GeneratedCodeAttribute("SharpDevelop", "4.4.2.9749-39bf891c")]
+	[System.ComponentModel.DesignerCategoryAttribute("code")]
+	[System.Xml.Serialization.XmlTypeAttribute(Namespace="http://www.tinus.com.br")]
+	public class tcValores {
+		
+		public decimal ValorServicos;
+		
+		public decimal ValorDeducoes;
+		
+		[System.Xml.Serialization.XmlIgnoreAttribute()]
+		public bool ValorDeducoesSpecified;
+		
+		public decimal ValorPis;
+		
+		[System.Xml.Serialization.XmlIgnoreAttribute()]
+		public bool ValorPisSpecified;
+		
+		public decimal ValorCofins;
+		
+		[System.Xml.Serialization.XmlIgnoreAttribute()]
+		public bool ValorCofinsSpecified;
+		
+		public decimal ValorInss;
+		
+		[System.Xml.Serialization.XmlIgnoreAttribute()]
+		public bool ValorInssSpecified;
+		
+		public decimal ValorIr;
+		
+		[System.Xml.Serialization.XmlIgnoreAttribute()]
+		public bool ValorIrSpecified;
+		
+		public decimal ValorCsll;
+		
+		[System.Xml.Serialization.XmlIgnoreAttribute()]
+		public bool ValorCsllSpecified;
+		
+		public sbyte IssRetido;
+		
+		public decimal ValorIss;
+		
+		[System.Xml.Serialization.XmlIgnoreAttribute()]
+		public bool ValorIssSpecified;
+		
+		public decimal ValorIssRetido;
+		
+		[System.Xml.Serialization.XmlIgnoreAttribute()]
+		public bool ValorIssRetidoSpecified;
+		
+		public decimal OutrasRetencoes;
+		
+		[System.Xml.Serialization.XmlIgnoreAttribute()]
+		public bool OutrasRetencoesSpecified;
+		
+		public decimal BaseCalculo;
+		
+		[System.Xml.Serialization.XmlIgnoreAttribute()]
+		public bool BaseCalculoSpecified;
+		
+		public decimal Aliquota;
+		
+		[System.Xml.Serialization.XmlIgnoreAttribute()]
+		public bool AliquotaSpecified;
+		
+		public decimal ValorLiquidoNfse;
+		
+		[System.Xml.Serialization.XmlIgnoreAttribute()]
+		public bool ValorLiquidoNfseSpecified;
+		
+		public decimal DescontoIncondicionado;
+		
+		[System.Xml.Serialization.XmlIgnoreAttribute()]
+		public bool DescontoIncondicionadoSpecified;
+		
+		public decimal DescontoCondicionado;
+		
+		[System.Xml.Serialization.XmlIgnoreAttribute()]
+		public bool DescontoCondicionadoSpecified;
+	}
+	
+	[System.SerializableAttribute()]
+	[System.Diagnostics.DebuggerStepThroughAttribute()]
+	[System.CodeDom.Compiler.GeneratedCodeAttribute("SharpDevelop", "4.4.2.9749-39bf891c")]
+	[System.ComponentModel.DesignerCategoryAttribute("code")]
+	[System.Xml.Serialization.XmlTypeAttribute(Namespace="http://www.tinus.com.br")]
+	public class tcIdentificacaoPrestador {
+		
+		public string Cnpj;
+		
+		public string InscricaoMunicipal;
+	}
+	
+	[System.SerializableAttribute()]
+	[System.Diagnostics.DebuggerStepThroughAttribute()]
+	[System.CodeDom.Compiler.GeneratedCodeAttribute("SharpDevelop", "4.4.2.9749-39bf891c")]
+	[System.ComponentModel.DesignerCategoryAttribute("code")]
+	[System.Xml.Serialization.XmlTypeAttribute(Namespace="http://www.tinus.com.br")]
+	public class tcDadosTomador {
+		
+		public tcIdentificacaoTomador IdentificacaoTomador;
+		
+		public string RazaoSocial;
+		
+		public tcEndereco Endereco;
+		
+		public tcContato Contato;
+	}
+	
+	[System.SerializableAttribute()]
+	[System.Diagnostics.DebuggerStepThroughAttribute()]
+	[System.CodeDom.Compiler.GeneratedCodeAttribute("SharpDevelop", "4.4.2.9749-39bf891c")]
+	[System.ComponentModel.DesignerCategoryAttribute("code")]
+	[System.Xml.Serialization.XmlTypeAttribute(Namespace="http://www.tinus.com.br")]
+	public class tcIdentificacaoTomador {
+		
+		public tcCpfCnpj CpfCnpj;
+		
+		public string InscricaoMunicipal;
+	}
+	
+	[System.SerializableAttribute()]
+	[System.Diagnostics.DebuggerStepThroughAttribute()]
+	[System.CodeDom.Compiler.GeneratedCodeAttribute("SharpDevelop", "4.4.2.9749-39bf891c")]
+	[System.ComponentModel.DesignerCategoryAttribute("code")]
+	[System.Xml.Serialization.XmlTypeAttribute(Namespace="http://www.tinus.com.br")]
+	public class tcCpfCnpj {
+		
+		public string Cpf;
+		
+		public string Cnpj;
+	}
+	
+	[System.SerializableAttribute()]
+	[System.Diagnostics.DebuggerStepThroughAttribute()]
+	[System.CodeDom.Compiler.GeneratedCodeAttribute("SharpDevelop", "4.4.2.9749-39bf891c")]
+	[System.ComponentModel.DesignerCategoryAttribute("code")]
+	[System.Xml.Serialization.XmlTypeAttribute(Namespace="http://www.tinus.com.br")]
+	public class tcEndereco {
+		
+		public string Endereco;
+		
+		public string Numero;
+		
+		public string Complemento;
+		
+		public string Bairro;
+		
+		public int CodigoMunicipio;
+		
+		[System.Xml.Serialization.XmlIgnoreAttribute()]
+		public bool CodigoMunicipioSpecified;
+		
+		public string Uf;
+		
+		public int Cep;
+		
+		[System.Xml.Serialization.XmlIgnoreAttribute()]
+		public bool CepSpecified;
+	}
+	
+	[System.SerializableAttribute()]
+	[System.Diagnostics.DebuggerStepThroughAttribute()]
+	[System.CodeDom.Compiler.GeneratedCodeAttribute("SharpDevelop", "4.4.2.9749-39bf891c")]
+	[System.ComponentModel.DesignerCategoryAttribute("code")]
+	[System.Xml.Serialization.XmlTypeAttribute(Namespace="http://www.tinus.com.br")]
+	public class tcContato {
+		
+		public string Telefone;
+		
+		public string Email;
+	}
+	
+	[System.SerializableAttribute()]
+	[System.Diagnostics.DebuggerStepThroughAttribute()]
+	[System.CodeDom.Compiler.GeneratedCodeAttribute("SharpDevelop", "4.4.2.9749-39bf891c")]
+	[System.ComponentModel.DesignerCategoryAttribute("code")]
+	[System.Xml.Serialization.XmlTypeAttribute(Namespace="http://www.tinus.com.br")]
+	public class tcIdentificacaoIntermediarioServico {
+		
+		public string RazaoSocial;
+		
+		public tcCpfCnpj CpfCnpj;
+		
+		public string InscricaoMunicipal;
+	}
+	
+	[System.SerializableAttribute()]
+	[System.Diagnostics.DebuggerStepThroughAttribute()]
+	[System.CodeDom.Compiler.GeneratedCodeAttribute("SharpDevelop", "4.4.2.9749-39bf891c")]
+	[System.ComponentModel.DesignerCategoryAttribute("code")]
+	[System.Xml.Serialization.XmlTypeAttribute(Namespace="http://www.tinus.com.br")]
+	public class tcDadosConstrucaoCivil {
+	}
+	
+	[System.SerializableAttribute()]
+	[System.Diagnostics.DebuggerStepThroughAttribute()]
+	[System.CodeDom.Compiler.GeneratedCodeAttribute("SharpDevelop", "4.4.2.9749-39bf891c")]
+	[System.ComponentModel.DesignerCategoryAttribute("code")]
+	[System.Xml.Serialization.XmlTypeAttribute(Namespace="http://www.w3.org/2000/09/xmldsig#")]
+	public class SignatureType {
+	}
 }

@@ -7,6 +7,9 @@ using System.Text;
 using System.Xml;
 using System.Xml.Serialization;
 using Funcoes;
+using proxy_hom_recepicionarLote = nfse_tinusws_recepcionar;
+using proxy_hom_consultarLote = nfse_tinusws_consultarLote;
+using proxy_hom_consultarNfsePorRps = nfse_tinusws_consultarNfsePorRps;
 
 namespace plugins
 {
