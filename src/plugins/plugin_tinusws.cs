@@ -707,7 +707,7 @@ namespace plugins
                 {
                     destValores.ValorLiquidoNfse -= decimal.Parse(origValores.ValorCofins.ToString("########0.00"));
                 }
-                if (origValores.ValorIssSpecified)
+                if (origValores.ValorInssSpecified)
                 {
                     destValores.ValorLiquidoNfse -= decimal.Parse(origValores.ValorInss.ToString("########0.00"));
                 }
@@ -915,7 +915,7 @@ namespace plugins
                 {
                     destValores.ValorLiquidoNfse -= decimal.Parse(origValores.ValorCofins.ToString("########0.00"));
                 }
-                if (origValores.ValorIssSpecified)
+                if (origValores.ValorInssSpecified)
                 {
                     destValores.ValorLiquidoNfse -= decimal.Parse(origValores.ValorInss.ToString("########0.00"));
                 }
@@ -1241,11 +1241,11 @@ namespace plugins
                 nfseDest.ValoresNfse.AliquotaSpecified = false;
                 nfseDest.ValoresNfse.ValorIssSpecified = false;
                 nfseDest.ValoresNfse.ValorLiquidoNfse = nfseOrig.Servico.Valores.ValorServicos -
-                                                        (nfseOrig.Servico.Valores.ValorPisSpecified ? 0 : nfseOrig.Servico.Valores.ValorPis) -
-                                                        (nfseOrig.Servico.Valores.ValorCofinsSpecified ? 0 : nfseOrig.Servico.Valores.ValorCofins) -
-                                                        (nfseOrig.Servico.Valores.ValorInssSpecified ? 0 : nfseOrig.Servico.Valores.ValorInss) -
-                                                        (nfseOrig.Servico.Valores.ValorIrSpecified ? 0 : nfseOrig.Servico.Valores.ValorIr) -
-                                                        (nfseOrig.Servico.Valores.ValorCsllSpecified ? 0 : nfseOrig.Servico.Valores.ValorCsll);
+                                                        (nfseOrig.Servico.Valores.ValorPisSpecified ? nfseOrig.Servico.Valores.ValorPis : 0) -
+                                                        (nfseOrig.Servico.Valores.ValorCofinsSpecified ? nfseOrig.Servico.Valores.ValorCofins : 0) -
+                                                        (nfseOrig.Servico.Valores.ValorInssSpecified ? nfseOrig.Servico.Valores.ValorInss : 0) -
+                                                        (nfseOrig.Servico.Valores.ValorIrSpecified ? nfseOrig.Servico.Valores.ValorIr : 0) -
+                                                        (nfseOrig.Servico.Valores.ValorCsllSpecified ? nfseOrig.Servico.Valores.ValorCsll : 0);
             }
             nfseDest.ValorCreditoSpecified = false;
 
