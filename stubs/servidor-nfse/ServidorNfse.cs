@@ -169,15 +169,17 @@ namespace servidor_nfse
 
         private object[] ConsultarLoteRps(XElement arg)
         {
-            Lote lote = lotes.FirstOrDefault(l => l.Protocolo == Valor(arg, "Protocolo") && l.Cnpj == Valor(arg, "Prestador", "Cnpj"));
+            string protocolo = Valor(arg, "Protocolo"), cnpj = Valor(arg, "Prestador", "Cnpj");
+            Lote lote = lotes.FirstOrDefault(l => l.Protocolo == protocolo && l.Cnpj == cnpj);
             if (lote == null)
-                return Mensagem("E101", "Protocolo " + Valor(arg, "Protocolo") + " não encontrado para este CNPJ.", "Informe o protocolo recebido no envio do lote.");
+                return Mensagem("E101", "Protocolo " + protocolo + " não encontrado para este CNPJ.", "Informe o protocolo recebido no envio do lote.");
             return new object[] { new XElement(T + "ListaNfse", lote.Notas.Select(n => n.CompNfse)) };
         }
 
         private object[] ConsultarNfsePorRps(XElement arg)
         {
-            Nota nota = notas.FirstOrDefault(n => n.Cnpj == Valor(arg, "Prestador", "Cnpj") && n.Rps == ChaveRps(Filho(arg, "IdentificacaoRps")));
+            string cnpj = Valor(arg, "Prestador", "Cnpj"), rps = ChaveRps(Filho(arg, "IdentificacaoRps"));
+            Nota nota = notas.FirstOrDefault(n => n.Cnpj == cnpj && n.Rps == rps);
             if (nota == null)
                 return Mensagem("E102", "Nenhuma NFS-e emitida para este RPS.", "Verifique o número, a série e o tipo do RPS.");
             return new object[] { nota.CompNfse };
@@ -185,9 +187,10 @@ namespace servidor_nfse
 
         private object[] ConsultarNfse(XElement arg)
         {
-            Nota nota = Busca(Valor(arg, "Prestador", "Cnpj"), Valor(arg, "NumeroNfse"));
+            string numero = Valor(arg, "NumeroNfse");
+            Nota nota = Busca(Valor(arg, "Prestador", "Cnpj"), numero);
             if (nota == null)
-                return Mensagem("E102", "NFS-e " + Valor(arg, "NumeroNfse") + " não encontrada para este CNPJ.", "Verifique o número da NFS-e.");
+                return Mensagem("E102", "NFS-e " + numero + " não encontrada para este CNPJ.", "Verifique o número da NFS-e.");
             return new object[] { new XElement(T + "ListaNfse", nota.CompNfse) };
         }
 
