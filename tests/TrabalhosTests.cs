@@ -84,6 +84,9 @@ namespace tests
             Assert.Contains(envelope, registro);
             Assert.Matches("^<EnviarLoteRpsResposta xmlns=\"http://www.abrasf.org.br/nfse.xsd\"><NumeroLote>1</NumeroLote><DataRecebimento>[0-9-]{10}T[0-9:]{8}</DataRecebimento><Protocolo>1</Protocolo></EnviarLoteRpsResposta>$", resposta);
             Assert.Contains("<Codigo>E100</Codigo><Mensagem>Lote 1 já enviado por este CNPJ.</Mensagem>", EnviaLote(ambiente));
+
+            servidor.Parar();
+            Assert.Contains("<Codigo>E99</Codigo>", EnviaLote(ambiente));
         }
 
         [Fact]

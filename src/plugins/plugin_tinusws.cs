@@ -550,12 +550,12 @@ namespace plugins
             // ContentLength must be the UTF-8 byte count, not the string length. Accented
             // characters take more than one byte each.
             request.ContentLength = bytes.Length;
-            Stream requestStream = request.GetRequestStream();
-            requestStream.Write(bytes, 0, bytes.Length);
-            requestStream.Close();
-
             try
             {
+                Stream requestStream = request.GetRequestStream();
+                requestStream.Write(bytes, 0, bytes.Length);
+                requestStream.Close();
+
                 WebResponse response = request.GetResponse();
                 StreamReader readStream = new StreamReader(response.GetResponseStream());
                 result = readStream.ReadToEnd();
