@@ -1439,7 +1439,7 @@ namespace plugins
                                 "<ListaMensagemRetorno>" +
                                 "<MensagemRetorno>" +
                                 "<Codigo>" + codErro[0].InnerText + "</Codigo>" +
-                                "<Mensagem>" + msgErro[0].InnerText + "</Mensagem>" +
+                                "<Mensagem>" + System.Security.SecurityElement.Escape(msgErro[0].InnerText) + "</Mensagem>" +
                                 "<Correcao></Correcao>" +
                                 "</MensagemRetorno>" +
                                 "</ListaMensagemRetorno>" +
@@ -1458,7 +1458,7 @@ namespace plugins
                             // the catch turns that into E99.
                             msg = msg + "<MensagemRetorno>" +
                                 "<Codigo>" + msgRet.ChildNodes.Item(0).InnerText + "</Codigo>" +
-                                "<Mensagem>" + msgRet.ChildNodes.Item(1).InnerText + "</Mensagem>" +
+                                "<Mensagem>" + System.Security.SecurityElement.Escape(msgRet.ChildNodes.Item(1).InnerText) + "</Mensagem>" +
                                 "</MensagemRetorno>";
                         }
                         respJalbenia = "<EnviarLoteRpsResposta xmlns=\"http://www.abrasf.org.br/nfse.xsd\">" +
@@ -1535,10 +1535,10 @@ namespace plugins
                         // The correction text is optional and is read from the third child only
                         // when one exists.
                         if (msgRet.ChildNodes.Count > 2)
-                            correcao = msgRet.ChildNodes.Item(2).InnerText;
+                            correcao = System.Security.SecurityElement.Escape(msgRet.ChildNodes.Item(2).InnerText);
                         msg = msg + "<MensagemRetorno>" +
                             "<Codigo>" + msgRet.ChildNodes.Item(0).InnerText + "</Codigo>" +
-                            "<Mensagem>" + msgRet.ChildNodes.Item(1).InnerText + "</Mensagem>";
+                            "<Mensagem>" + System.Security.SecurityElement.Escape(msgRet.ChildNodes.Item(1).InnerText) + "</Mensagem>";
                         if (correcao != "")
                         {
                             msg = msg + "<Correcao>" + correcao + "</Correcao>";
@@ -1769,7 +1769,7 @@ namespace plugins
                     {
                         msg = msg + "<MensagemRetorno>" +
                         "<Codigo>" + msgRet.ChildNodes.Item(0).InnerText + "</Codigo>" +
-                        "<Mensagem>" + msgRet.ChildNodes.Item(1).InnerText + "</Mensagem>" +
+                        "<Mensagem>" + System.Security.SecurityElement.Escape(msgRet.ChildNodes.Item(1).InnerText) + "</Mensagem>" +
                         "</MensagemRetorno>";
                     }
                     respJalbenia = "<ConsultarNfseRpsResposta xmlns=\"http://www.abrasf.org.br/nfse.xsd\">" +
@@ -1835,7 +1835,7 @@ namespace plugins
                     {
                         msg = msg + "<MensagemRetorno>" +
                         "<Codigo>" + msgRet.ChildNodes.Item(0).InnerText + "</Codigo>" +
-                        "<Mensagem>" + msgRet.ChildNodes.Item(1).InnerText + "</Mensagem>" +
+                        "<Mensagem>" + System.Security.SecurityElement.Escape(msgRet.ChildNodes.Item(1).InnerText) + "</Mensagem>" +
                         "</MensagemRetorno>";
                     }
                     respJalbenia = "<ConsultarNfseFaixaResposta xmlns=\"http://www.abrasf.org.br/nfse.xsd\">" +
@@ -1890,10 +1890,10 @@ namespace plugins
                     {
                         msg = msg + "<MensagemRetorno>" +
                         "<Codigo>" + msgRet.ChildNodes.Item(0).InnerText + "</Codigo>" +
-                        "<Mensagem>" + msgRet.ChildNodes.Item(1).InnerText + "</Mensagem>";
+                        "<Mensagem>" + System.Security.SecurityElement.Escape(msgRet.ChildNodes.Item(1).InnerText) + "</Mensagem>";
                         if (msgRet.ChildNodes.Count > 2)
                         {
-                            msg = msg + "<Correcao>" + msgRet.ChildNodes.Item(2).InnerText + "</Correcao>";
+                            msg = msg + "<Correcao>" + System.Security.SecurityElement.Escape(msgRet.ChildNodes.Item(2).InnerText) + "</Correcao>";
                         }
                         msg = msg + "</MensagemRetorno>";
                     }
